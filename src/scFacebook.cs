@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no fields and no methods.
+/// </summary>
+public class scFacebook : MonoBehaviour
+{		
+}

@@ -271,7 +271,7 @@ namespace UnityEngine
 				bool delMotor = t.Assembly == typeof(Motor).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || (!delMotor && !f.IsPublic))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || (!delMotor && !f.IsPublic))
 						continue;
 					object valor = f.GetValue(de);
 					if (valor is Object o && mapa.TryGetValue(o, out Object nuevo))

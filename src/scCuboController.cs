@@ -85,9 +85,9 @@ using UnityEngine.UI;
 							    // La distancia minima
 								if (directionV.magnitude > (Screen.height / 30f)) {
 								    // start minus end points opposite to the swipe; adding 180
-								    // turns it back and maps the angle to 0..360, with 0 up and 90
-								    // right.
-								    this.angulo = Mathf.Atan2(directionV.normalized.x, directionV.normalized.y) * 180 / Mathf.PI + 180;
+								    // turns it back and maps the angle to 0..360 (a swipe straight up
+								    // wraps to 0), with 0 up and 90 right.
+								    this.angulo = (Mathf.Atan2(directionV.normalized.x, directionV.normalized.y) * 180 / Mathf.PI + 180) % 360;
 
 								    // angulo en grados
 							        if ((this.angulo >= 0) && (this.angulo < 90)) {

@@ -164,6 +164,7 @@ public class scTotem : MonoBehaviour {
 			// only once.
 			if (totemResuelto & (!itemsScript[0].EstaGirando() & !itemsScript[1].EstaGirando() & !itemsScript[2].EstaGirando())){
 				totenBloqueado = true;
+				PlayParticulas();
 				
 				EjecutarAccionTotem();
 			}

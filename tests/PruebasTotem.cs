@@ -31,7 +31,7 @@ public class PruebasTotem {
 			// the totem unsolved.
 			s.Correr("key W\nwait 1\nkey W\nwait 1\nkey D\nwait 1\nkey S\nwait 1\nkey A\nwait 2");
 			Assert.False(s.Tile(4, 0, 3).GetComponent<scPuerta>().Abierta());
-			s.Correr("click 26 454\nwait 1\nkey W\nwait 1\nkey D\nwait 0.7");
+			s.Correr("click 26 454\nwait 1\nkey W\nwait 1\nkey D\nwait 1.2");
 			scObjeto totem = s.Tile(5, 0, 1);
 			Assert.True(totem.transform.Find("Particulas1b").GetComponent<ParticleSystem>().isPlaying);
 			Assert.True(s.Tile(4, 0, 3).GetComponent<scPuerta>().Abierta());

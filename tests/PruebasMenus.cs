@@ -7,8 +7,8 @@ public class PruebasMenus {
 
 	[Fact]
 	public void LaPantallaDeTituloArrancaCreaLosArchivosYEscapeSale(){
-		string carpeta;
-		using (Sesion s = new Sesion()){
+		string carpeta = Sesion.CarpetaNueva();
+		using (Sesion s = new Sesion(carpeta: carpeta)){
 			string salida = s.Correr("wait 2\nshow");
 			Assert.Contains("Play Games: signed in", salida);
 			Assert.Contains("state TITULO", salida);
@@ -17,10 +17,11 @@ public class PruebasMenus {
 			Assert.StartsWith("v01.", File.ReadAllText(Path.Combine(s.Carpeta, "Config.txt")));
 			Assert.StartsWith("v01.", File.ReadAllText(Path.Combine(s.Carpeta, "Progress.txt")));
 			Assert.Contains("LAST=001", s.Progreso);
-			carpeta = s.Carpeta;
 		}
+		File.WriteAllText(Path.Combine(carpeta, "Config.txt"), scEncriptar.Encrypt("-NM-"));
 		using (Sesion s = new Sesion(carpeta: carpeta)){
 			string salida = s.Correr("wait 1\nkey Escape\nwait 1");
+			Assert.False(s.Juego.getConfigManager().Music);
 			Assert.DoesNotContain("ERROR", salida);
 			Assert.Contains("quit", salida);
 			Assert.True(s.Partida.Terminada());

@@ -20,7 +20,7 @@ public sealed class Sesion : IDisposable {
 	/// <summary>A fresh save folder, or the one given (kept afterwards); progress, when given, is saved encoded first.</summary>
 	public Sesion(string progreso = null, string carpeta = null, bool sinCuenta = false){
 		propia = carpeta == null;
-		Carpeta = carpeta ?? Path.Combine(Path.GetTempPath(), "pruebas-juego", Guid.NewGuid().ToString("N"));
+		Carpeta = carpeta ?? CarpetaNueva();
 		Directory.CreateDirectory(Carpeta);
 		if (progreso != null)
 			File.WriteAllText(Path.Combine(Carpeta, "Progress.txt"), scEncriptar.Encrypt(progreso));
@@ -30,6 +30,10 @@ public sealed class Sesion : IDisposable {
 		Console.SetOut(Salida);
 		UnityEngine.Random.InitState(7);
 		Partida = new Partida(Salida);
+	}
+
+	public static string CarpetaNueva(){
+		return Path.Combine(Path.GetTempPath(), "pruebas-juego", Guid.NewGuid().ToString("N"));
 	}
 
 	/// <summary>Runs the commands (one a line) and gives what they printed.</summary>

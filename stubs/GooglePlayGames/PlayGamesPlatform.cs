@@ -11,21 +11,16 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public bool savedGames;
-
 		public class Builder
 		{
-			private bool savedGames;
-
 			public Builder EnableSavedGames()
 			{
-				savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration { savedGames = savedGames };
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}
@@ -48,8 +43,6 @@ namespace GooglePlayGames
 			logros = new List<string>();
 			puntajes = new Dictionary<string, long>();
 		}
-
-		public static PlayGamesPlatform Instance { get { return instancia; } }
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{

@@ -155,7 +155,6 @@ namespace UnityEngine
 				{
 					mejor = t;
 					hitInfo.collider = c;
-					hitInfo.distance = t;
 					hitInfo.point = origin + d * t;
 				}
 			}
@@ -188,7 +187,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking along its transform's forward.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		/// <summary>The enabled camera tagged MainCamera on an active object.</summary>

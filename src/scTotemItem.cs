@@ -42,12 +42,16 @@ public class scTotemItem : MonoBehaviour {
 		return anguloPendiente > 0f;
 	}
 	
+	private int GetIndiceEnPosicion(int aLado){
+		return (aLado - giros + 4) % 4;
+	}
+	
 	public scTotemCara GetCaraEnPosicion(int aLado){
-		return caras[(aLado - giros + 4) % 4];
+		return caras[GetIndiceEnPosicion(aLado)];
 	}
 	
 	public void SetIntensidadColorCara(int aLado, float aIntensidad){
-		int lCara = (aLado - giros + 4) % 4;
+		int lCara = GetIndiceEnPosicion(aLado);
 		renderers[lCara].material.color = caras[lCara].ColorCara * aIntensidad;
 	}
 	

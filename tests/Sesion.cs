@@ -54,14 +54,14 @@ public sealed class Sesion : IDisposable {
 
 	public Transform Escenario { get { return GameObject.Find("Escenario(Clone)").transform; } }
 
-	/// <summary>The cube's cell relative to the level's base.</summary>
+	/// <summary>The cube's cell relative to the level's base, where the level's root stands.</summary>
 	public Vector3 Cubo {
-		get { return Juego.getCuboController().getCubo().position - Juego.getMapa().GetPosBaseNivel(Juego.getRama(), Juego.getNivel()); }
+		get { return Juego.getCuboController().getCubo().position - Escenario.position; }
 	}
 
 	/// <summary>The object of the current level at the cell relative to its base.</summary>
 	public scObjeto Tile(int x, int y, int z){
-		Vector3 b = Juego.getMapa().GetPosBaseNivel(Juego.getRama(), Juego.getNivel());
+		Vector3 b = Escenario.position;
 		return Juego.getMapa().getTile(x + (int)b.x, y, z + (int)b.z);
 	}
 

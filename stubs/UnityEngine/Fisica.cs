@@ -6,16 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
 
-		internal virtual void Limites(out Vector3 centro, out Vector3 extension)
-		{
-			centro = transform.position;
-			extension = Vector3.zero;
-		}
+		// World centre and half sizes of the collider's axis-aligned box.
+		internal abstract void Limites(out Vector3 centro, out Vector3 extension);
 	}
 
 	public class BoxCollider : Collider

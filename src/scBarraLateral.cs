@@ -78,9 +78,9 @@ public class scBarraLateral : MonoBehaviour
 					}
 					if (tap >= 0f)
 					{
-						float heightReal = tap - this.topBarra;
+						float heightReal = tap - this.anchoBarra;
 						// Maps the tap over the bar height linearly onto 0 to mapHeight. Input y
-						// counts from the bottom, while GUI rects count from the top.
+						// counts from the bottom, where the bar begins one bar width up.
 						this.cam.SetPosition(new Vector3(this.cam.transform.position.x, heightReal / this.altoBarra * this.mapHeight, this.cam.transform.position.z));
 						this.lastTouch = Time.time;
 					}

@@ -85,9 +85,9 @@ using UnityEngine.UI;
 							    // La distancia minima
 								if (directionV.magnitude > (Screen.height / 30f)) {
 								    // start minus end points opposite to the swipe; adding 180
-								    // turns it back and maps the angle to 0..360 (a swipe straight up
-								    // wraps to 0), with 0 up and 90 right.
-								    this.angulo = (Mathf.Atan2(directionV.normalized.x, directionV.normalized.y) * 180 / Mathf.PI + 180) % 360;
+								    // turns it back, with 0 up and 90 right, and 45 more centres each
+								    // 90-degree band below on its direction (up is 0..90 here).
+								    this.angulo = (Mathf.Atan2(directionV.normalized.x, directionV.normalized.y) * 180 / Mathf.PI + 180 + 45) % 360;
 
 								    // angulo en grados
 							        if ((this.angulo >= 0) && (this.angulo < 90)) {
@@ -229,7 +229,6 @@ using UnityEngine.UI;
 						if (!PuedeMover(this.Cubo.position, this.direccionActual) | this.direccionActual == Direccion.NULL) {
 							distancia = 0;
 							this.direccionActual = Direccion.NULL;
-							this.direccionNueva = Direccion.NULL;
 						}
 					}
 				}

@@ -83,6 +83,9 @@ public class scGUIButton : MonoBehaviour
 						else
 						{
 							coincideTouchInicio = false;
+							// A lifted touch that is no click leaves the button released.
+							vHayEvento = false;
+							holdingButton = false;
 						}
 						break;
 				}

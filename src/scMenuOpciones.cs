@@ -117,11 +117,9 @@ public class scMenuOpciones : MonoBehaviour
 		                                 new scCamara.OnCamaraTransicionEnd(ActivarBotones));
 	}
 
-	/// <summary>
-	/// The reset button is never toggled here, so it keeps whatever active state it had.
-	/// </summary>
 	private void ActivarBotones()
 	{
+		resetProgressButtonScript.SetActivo(true);
 		musicButtonScript.SetActivo(true);
 		soundButtonScript.SetActivo(true);
 		particlesButtonScript.SetActivo(true);
@@ -131,6 +129,7 @@ public class scMenuOpciones : MonoBehaviour
 
 	private void InactivarBotones()
 	{
+		resetProgressButtonScript.SetActivo(false);
 		musicButtonScript.SetActivo(false);
 		soundButtonScript.SetActivo(false);
 		particlesButtonScript.SetActivo(false);

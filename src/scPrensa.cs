@@ -44,19 +44,19 @@ public class scPrensa : MonoBehaviour {
 	
 	public void Inicializar()
 	{
-		// Data is "start;interval" in seconds; missing parts default to 0, and non-numeric text
-		// makes float.Parse throw.
+		// Data is "start;interval" in seconds; missing or empty parts default to 0,
+		// and non-numeric text makes float.Parse throw.
 		string[] datos = GetComponent<scObjeto>().GetData().Split(';');
 		
 		string inicio = "0";
 		string internalo = "0";
 		
-		if(datos.Length > 0)
+		if(datos.Length > 0 && datos[0].Length > 0)
 		{
 			inicio = datos[0];
 		}
 		
-		if(datos.Length > 1)
+		if(datos.Length > 1 && datos[1].Length > 0)
 		{
 			internalo = datos[1];
 		}

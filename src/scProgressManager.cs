@@ -455,6 +455,7 @@ public class scProgressManager : MonoBehaviour {
 		InicializarNivelesDesbloqueados();
 		
 		tiempoProgreso = 0;
+		lastSaveTiempoProgreso = 0;
 		
 		SaveProgress();
 	}

@@ -166,6 +166,7 @@ public class scSoundManager : MonoBehaviour {
 	/// </summary>
 	public void PlayFlecha(){
 		if (juego.getConfigManager().Sound){
+			sonido2.volume = 1;
 			sonido2.clip = Flecha;
 			sonido2.Play();
 		}
@@ -173,6 +174,7 @@ public class scSoundManager : MonoBehaviour {
 	
 	public void PlayArmaLaser(){
 		if (juego.getConfigManager().Sound){
+			sonido2.volume = 1;
 			sonido2.clip = ArmaLaser;
 			sonido2.Play();
 		}
@@ -180,7 +182,7 @@ public class scSoundManager : MonoBehaviour {
 	
 	public void PlayAnillo1(float aPitch){
 		//pasa el aPitch en el parametro porque es la velocidad del cubo
-		if (! sonido3.isPlaying){
+		if (juego.getConfigManager().Sound && ! sonido3.isPlaying){
 			sonido3.volume = 1;
 			sonido3.pitch = aPitch;
 			sonido3.clip = Anillo1;
@@ -190,7 +192,7 @@ public class scSoundManager : MonoBehaviour {
 	}
 	
 	public void PlayAnillo2(){
-		if (! sonido4.isPlaying){
+		if (juego.getConfigManager().Sound && ! sonido4.isPlaying){
 			sonido4.volume = 1;
 			sonido4.clip = Anillo2;
 			sonido4.Play();

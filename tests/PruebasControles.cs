@@ -13,6 +13,8 @@ public class PruebasControles {
 	public void EnUnNivelSeReiniciaSePausaYSeVuelveALosMenus(){
 		using (Sesion s = new Sesion()){
 			s.Entrar(0, 1);
+			s.Correr("swipe 200 300 26 454");
+			Assert.DoesNotContain(GUI.UltimoCuadro, d => d.texto == "buttonTextureHold");
 			s.Correr("key W\nwait 1\nclick 26 454\nwait 0.2");
 			Sesion.Igual(Vector3.zero, s.Cubo);
 			Assert.True(s.Juego.getCuboController().IsActivo());
@@ -51,12 +53,15 @@ public class PruebasControles {
 			Assert.Equal("mtBotonInactivo", Material("SoundButton"));
 			Assert.Equal("mtBotonInactivo", Material("ParticlesButton"));
 			Assert.Equal("-NM--NS--NP-", s.Config);
-			s.Correr("click ResetProgressButton\nwait 0.1");
-			Assert.Equal("0:1|1:0|2:0|3:0|4:0|5:0|6:0|LAST=001|TIME=0|", s.Progreso);
+			string progreso = s.Progreso;
 			s.Correr("click Credits\nwait 0.1");
 			Assert.Contains(GUI.UltimoCuadro, d => d.tipo == "label" && d.texto.StartsWith("Developers:"));
+			s.Correr("click ResetProgressButton\nwait 0.1");
+			Assert.Equal(progreso, s.Progreso);
 			Assert.Contains("OpenURL: http://www.composer.example/", s.Correr("click http://www.composer.example/\nclick Return\nwait 0.1"));
 			Assert.DoesNotContain(GUI.UltimoCuadro, d => d.tipo == "label");
+			s.Correr("click ResetProgressButton\nwait 0.1");
+			Assert.Equal("0:1|1:0|2:0|3:0|4:0|5:0|6:0|LAST=001|TIME=0|", s.Progreso);
 			s.Correr("click ReturnButton\nwait 5");
 			Sesion.Igual(new Vector3(0, 0, 200), s.Juego.getCamara().transform.position);
 			Assert.NotEqual("BotonMenu1", s.Juego.GetComponents<AudioSource>()[1].clip.name);
@@ -97,10 +102,11 @@ public class PruebasControles {
 			Assert.DoesNotContain(GUI.UltimoCuadro, d => d.tipo == "button");
 			s.Correr("click 80 454\nwait 0.1\nclick Levels Menu\nwait 2\nclick MenuNiveles1-2\nwait 2");
 			Assert.Contains(GUI.UltimoCuadro, d => d.tipo == "button" && d.rect.x == 740 && d.rect.y == 120 && d.rect.height == 300);
-			s.Correr("click 770 300\nwait 0.1");
-			Assert.Equal(4.2f, s.Juego.getCamara().transform.position.y, 2);
+			// The bar runs from 60 to 360 px up the screen over the 7 floors.
+			s.Correr("click 770 90\nwait 0.1");
+			Assert.Equal(0.7f, s.Juego.getCamara().transform.position.y, 2);
 			s.Correr("wait 1.5");
-			Assert.Equal(4.2f, s.Juego.getCamara().transform.position.y, 2);
+			Assert.Equal(0.7f, s.Juego.getCamara().transform.position.y, 2);
 			s.Correr("wait 1");
 			Assert.Equal(0f, s.Juego.getCamara().transform.position.y, 2);
 		}

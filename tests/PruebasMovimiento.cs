@@ -13,16 +13,16 @@ public class PruebasMovimiento {
 	public void ElCuboSeDeslizaHastaUnMuroUnBordeOUnStopConTeclasOToques(){
 		using (Sesion s = new Sesion()){
 			s.Entrar(0, 1);
-			s.Correr("key W\nwait 1");
-			Sesion.Igual(new Vector3(0, 0, 3), s.Cubo);
-			s.Correr("key D\nwait 1");
+			// D given during the slide up is taken when the cube stops.
+			s.Correr("key W\nwait 0.1\nkey D\nwait 1");
 			Sesion.Igual(new Vector3(2, 0, 3), s.Cubo);
 			Assert.Equal("ChoqueCubo", Sonido(s));
 			s.Correr("key S\nwait 1");
 			Sesion.Igual(new Vector3(2, 0, 1), s.Cubo);
-			s.Correr("swipe 300 200 500 200\nwait 1");
+			// Swipes that drift a little still go the way they mostly point.
+			s.Correr("swipe 300 200 500 230\nwait 1");
 			Sesion.Igual(new Vector3(4, 0, 1), s.Cubo);
-			s.Correr("swipe 300 100 300 300\nwait 0.2");
+			s.Correr("swipe 300 100 270 300\nwait 0.2");
 			Assert.Contains("0:2|", s.Progreso);
 		}
 	}

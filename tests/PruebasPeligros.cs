@@ -106,6 +106,15 @@ public class PruebasPeligros {
 			Assert.Equal(2f, golpes[1] - golpes[0], 1);
 			Assert.Equal(2f, golpes[2] - golpes[1], 1);
 			Assert.All(duraciones, d => Assert.InRange(d, 0.35f, 0.45f));
+			// Empty data: start 0 and the interval floored at 0.5 s, so it strikes far more often.
+			caja.GetComponent<scObjeto>().SetData("");
+			int nuevos = 0;
+			for (int i = 0; i < 100; i++){
+				antes = caja.enabled;
+				s.Correr("wait 0.02");
+				if (caja.enabled && !antes) nuevos++;
+			}
+			Assert.True(nuevos >= 3);
 		}
 	}
 

@@ -87,7 +87,7 @@ public class scBarraLateral : MonoBehaviour
 				}
 				// A mapHeight of 0 makes this a division by zero; SetData must be called first.
 				float proporcion = this.cam.GetPositionY() / this.mapHeight;
-				this.topBoton = this.topBarra / 2 + this.altoBarra - this.altoBarra * proporcion - this.anchoBoton / 2;
+				this.topBoton = this.topBarra + this.altoBarra - this.altoBarra * proporcion - this.anchoBoton / 2;
 				Rect rectboton = new Rect(this.leftBoton, this.topBoton, this.anchoBoton, this.anchoBoton);
 				GUI.DrawTexture(rectboton, this.BotonBarraLateral);
 			}

@@ -105,6 +105,7 @@ public class PruebasControles {
 			// The bar runs from 60 to 360 px up the screen over the 7 floors.
 			s.Correr("click 770 90\nwait 0.1");
 			Assert.Equal(0.7f, s.Juego.getCamara().transform.position.y, 2);
+			Assert.Contains(GUI.UltimoCuadro, d => d.texto == "BotonBarraLateral" && Mathf.Abs(d.rect.y + 30 - (480 - 90)) < 1);
 			s.Correr("wait 1.5");
 			Assert.Equal(0.7f, s.Juego.getCamara().transform.position.y, 2);
 			s.Correr("wait 1");

@@ -225,14 +225,14 @@ public class scCucaracha : MonoBehaviour
 		
 		// Values 0 to 19 try a left turn first and 20 to 39 try a right turn first. Otherwise it
 		// keeps going straight, so it turns by choice 40% of the time.
-		int chancePor10 = UnityEngine.Random.Range(0, 100);
+		int chancePorCiento = UnityEngine.Random.Range(0, 100);
 		
-		if (chancePor10 < 20)
+		if (chancePorCiento < 20)
 		{
 			indexActual = 1;
 			indexLado1 = 0;
 		}
-		else if (chancePor10 < 40)
+		else if (chancePorCiento < 40)
 		{
 			indexActual = 2;
 			indexLado2 = 0;

@@ -37,9 +37,9 @@ public class scLuz : MonoBehaviour {
 	void FixedUpdate () {
 		
 		if (!destruida && Inicializada()) {
-			float distXcuadrado = (transform.position - objetivoActual).magnitude;
+			float distancia = (transform.position - objetivoActual).magnitude;
 			float velAcorde = Time.deltaTime * velocidad;
-			if(Mathf.Abs(distXcuadrado) - Mathf.Abs(velAcorde) < 0.1f)
+			if(Mathf.Abs(distancia) - Mathf.Abs(velAcorde) < 0.1f)
 			{
 				objetivoActualIndice++;
 				if(objetivoActualIndice >= objetivos.Count)
@@ -52,7 +52,7 @@ public class scLuz : MonoBehaviour {
 			{
 				// The lerp fraction is step over distance, so each step covers about velocidad
 				// times deltaTime units.
-				transform.position = Vector3.Lerp(transform.position,objetivoActual,velAcorde/distXcuadrado);
+				transform.position = Vector3.Lerp(transform.position,objetivoActual,velAcorde/distancia);
 			}
 		}
 		

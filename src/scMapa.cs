@@ -416,8 +416,8 @@ public class scMapa : MonoBehaviour {
     public Vector3 GetPosBaseNivel(int aRama, int aNivel)
     {
         scMapaDef.CargarNivel(aRama, aNivel);
-        Vector3 posCentral = new Vector3(scMapaDef.getPosicionX(), 0, scMapaDef.getPosicionZ() );
-        return posCentral;
+        Vector3 posBase = new Vector3(scMapaDef.getPosicionX(), 0, scMapaDef.getPosicionZ() );
+        return posBase;
     }
 
 	public void InicializarNivel(int aRama, int aNivel)

@@ -196,11 +196,11 @@ public class scMapaDef : MonoBehaviour {
         string cod = string.Empty;
         for (int i=0; i < definiciones.Count; i++)
         {
-            string defincion = definiciones[i];
-            cod = defincion.Substring(1,strBuscado.Length);
+            string definicion = definiciones[i];
+            cod = definicion.Substring(1,strBuscado.Length);
             if (cod.Equals(strBuscado))
             {
-                return defincion.Substring(strBuscado.Length+1);    
+                return definicion.Substring(strBuscado.Length+1);    
             }
         }
 

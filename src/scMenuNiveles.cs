@@ -47,18 +47,18 @@ public class scMenuNiveles : MonoBehaviour
 		Vector3 posicionRamaDefecto = Vector3.zero;
 
 		// MAPAS POR RAMA
-			for(int l=0; l<7; l++)
+			for(int rama=0; rama<7; rama++)
 		{
-			int width=1; 
-			int penultimoNivel = -1;
+			int nivel=1; 
+			int ramaPenultimoNivel = -1;
 			Vector3 posicionPenultimoNivel = Vector3.zero;
 
 			// MAPAS SIGUIENTE NIVEL
-			while(scMapaDef.ExisteNivel(l, width))
+			while(scMapaDef.ExisteNivel(rama, nivel))
 			{
-				scMapaDef.CargarNivel(l, width);
+				scMapaDef.CargarNivel(rama, nivel);
 				
-				Color colorRama = scColorManager.getColorRama(l);
+				Color colorRama = scColorManager.getColorRama(rama);
 
 					// Map coordinates are scaled down by 10 and shifted 500 back on Z, so the map
 					// sits far from the playing area.
@@ -86,18 +86,18 @@ public class scMenuNiveles : MonoBehaviour
 				}
 				
 				// Branch 0's last level becomes the hub every other branch links from.
-				if(l==0)
+				if(rama==0)
 				{
 					posicionRamaDefecto = posicionActual;
 				}
-				else if(width == 1)
+				else if(nivel == 1)
 				{
 					posicionRamas.Add(posicionActual);
 				}
 
-				// penultimoNivel is reset to -1 per branch, so halos link only consecutive levels
+				// ramaPenultimoNivel is reset to -1 per branch, so halos link only consecutive levels
 				// of the same branch, never across branches.
-				if(l == penultimoNivel)
+				if(rama == ramaPenultimoNivel)
 				{
 					DibujarHalos(posicionPenultimoNivel, posicionActual, colorRama);
 				}
@@ -108,40 +108,40 @@ public class scMenuNiveles : MonoBehaviour
 				                                            
 				nivelDef.parent = menuNiveles;
 				
-				(nivelDef.gameObject.GetComponent("scMenuNivelesDef") as scMenuNivelesDef).setNivel(l, width);
+				(nivelDef.gameObject.GetComponent("scMenuNivelesDef") as scMenuNivelesDef).setNivel(rama, nivel);
 				(nivelDef.gameObject.GetComponent("scMenuNivelesDef") as scMenuNivelesDef).SetJuego(
 					GetComponent<scJuego>()
 					);				
 				
 				nivelDef.GetComponent<Renderer>().material.SetColor("_Color", colorRama);
 				
-				nivelDef.name = "MenuNiveles" + l + "-" + width;
+				nivelDef.name = "MenuNiveles" + rama + "-" + nivel;
 				
 				// VERIFICAR SI EL NIVEL ESTA DESBLOQUEADO
-				if(progressManager.IsLevelUnlocked(l, width))
+				if(progressManager.IsLevelUnlocked(rama, nivel))
 				{
 					nivelDef.FindChild("Candado").gameObject.SetActive(false);
 					(nivelDef.gameObject.GetComponent("scMenuNivelesDef") as scMenuNivelesDef).setLocked(false);
 
 					// Non-short-circuit & evaluates both getters; harmless here since both just
 					// read state.
-					if(progressManager.getUltimaRamaCargada() == l & progressManager.getUltimoNivelCargado() == width)
+					if(progressManager.getUltimaRamaCargada() == rama & progressManager.getUltimoNivelCargado() == nivel)
 					{
 						camara.SetPosition(posicionActual);
-						camara.SetRama(l);
+						camara.SetRama(rama);
 
 						nivelDef.FindChild("CuboModelo").gameObject.SetActive(true);
 					}
 				}
 
 				// Level 0-9 is the hub, drawn at double size.
-				if(l == 0 & width == 9)
+				if(rama == 0 & nivel == 9)
 				{
 					nivelDef.localScale = new Vector3(2.0f, 1.0f, 2.0f);
 				}
 
-				width++;
-				penultimoNivel = l;
+				nivel++;
+				ramaPenultimoNivel = rama;
 				posicionPenultimoNivel = posicionActual;
 			}
 		}

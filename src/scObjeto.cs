@@ -77,9 +77,9 @@ public class scObjeto : MonoBehaviour
 		switch(tipo)
 		{
 			case "Laser":
-				GameObject laserv = transform.FindChild("Modelo").FindChild("LaserBeam").gameObject;
-				bool visible = laserv.activeSelf;
-				laserv.SetActive(!visible);
+				GameObject laserBeam = transform.FindChild("Modelo").FindChild("LaserBeam").gameObject;
+				bool visible = laserBeam.activeSelf;
+				laserBeam.SetActive(!visible);
 				transform.GetComponent<BoxCollider>().enabled = !visible;
 				break;
 			case "Flecha":

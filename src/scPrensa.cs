@@ -20,7 +20,7 @@ public class scPrensa : MonoBehaviour {
 	private Transform prensaGolpe;
 	
 	private ParticleSystem particulas;
-	private AudioSource audioSouce;
+	private AudioSource audioSource;
 	public AudioClip sonido;
 	
 	private scPrensa.EtapaPrensa etapa;
@@ -38,8 +38,8 @@ public class scPrensa : MonoBehaviour {
 		
 		particulas = transform.FindChild("Particulas").GetComponent<ParticleSystem>();
 		
-		audioSouce = GetComponent<AudioSource>();
-		audioSouce.clip = sonido;
+		audioSource = GetComponent<AudioSource>();
+		audioSource.clip = sonido;
 	}
 	
 	public void Inicializar()
@@ -49,7 +49,7 @@ public class scPrensa : MonoBehaviour {
 		string[] datos = GetComponent<scObjeto>().GetData().Split(';');
 		
 		string inicio = "0";
-		string internalo = "0";
+		string intervalo = "0";
 		
 		if(datos.Length > 0 && datos[0].Length > 0)
 		{
@@ -58,10 +58,10 @@ public class scPrensa : MonoBehaviour {
 		
 		if(datos.Length > 1 && datos[1].Length > 0)
 		{
-			internalo = datos[1];
+			intervalo = datos[1];
 		}
 		
-		Configurar(float.Parse(inicio), float.Parse(internalo));
+		Configurar(float.Parse(inicio), float.Parse(intervalo));
 		
 		SetActivo(true);
 	}
@@ -136,7 +136,7 @@ public class scPrensa : MonoBehaviour {
 	
 	private void PlaySonido()
 	{
-		scJuego.getInstancia().getSoundManager().PlayCustom(audioSouce);
+		scJuego.getInstancia().getSoundManager().PlayCustom(audioSource);
 	}
 
 	void OnTriggerEnter(Collider other) 

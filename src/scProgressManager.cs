@@ -339,14 +339,14 @@ public class scProgressManager : MonoBehaviour {
 			
 			// The level is padded to two digits so LAST keeps a fixed-width branch digit ahead of
 			// it, e.g. branch 2, level 7 gives "LAST=207".
-			string lRamaCompleta = ultimoNivelCargado.ToString();
+			string lNivelCompleto = ultimoNivelCargado.ToString();
 			
 			//se asegura que mueste dos digitos
-			if (lRamaCompleta.Length == 1){
-				lRamaCompleta= "0"+ lRamaCompleta;
+			if (lNivelCompleto.Length == 1){
+				lNivelCompleto= "0"+ lNivelCompleto;
 			}
 			
-			lcad += "LAST="+ultimaRamaCargada.ToString()+lRamaCompleta+"|";
+			lcad += "LAST="+ultimaRamaCargada.ToString()+lNivelCompleto+"|";
 			
 			// Only whole seconds are written, so any fraction is dropped on each save.
 			lcad+= "TIME="+Mathf.FloorToInt(tiempoProgreso).ToString()+"|";

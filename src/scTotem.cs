@@ -12,7 +12,7 @@ public class scTotem : MonoBehaviour {
 	private List<scTotemItem> itemsScript;
 	
 	private bool totemResuelto;
-	private bool totenBloqueado;
+	private bool totemBloqueado;
 	private int posicionResuelta;
 	private string objetivo;
 	
@@ -88,13 +88,13 @@ public class scTotem : MonoBehaviour {
 			int lItem = lCara / 4; //ya que son 4 cargas por item (totalizan 12 caras)
 			int lCaraInt = lCara - lItem * 4;
 			string[] lCaraData = lCaras[lCara].Split('-');
-			string lColorCarag = "W"; 
+			string lColorCara = "W"; 
 			
 			if (lCaraData.Length >= 2){
-				lColorCarag = lCaraData[1];
+				lColorCara = lCaraData[1];
 			}	
 			
-			ConfigurarCara (lItem, lCaraInt, lCaraData[0], lColorCarag);
+			ConfigurarCara (lItem, lCaraInt, lCaraData[0], lColorCara);
 		}
 	}
 
@@ -150,7 +150,7 @@ public class scTotem : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if (totenBloqueado){
+		if (totemBloqueado){
 			// The fractional distance from the nearest whole second, times 5, gives a sawtooth
 			// between -2.5 and 2.5 to pulse the solved side.
 			float lchange = (Time.time - Mathf.Round(Time.time))*5;
@@ -163,7 +163,7 @@ public class scTotem : MonoBehaviour {
 			// The action waits until no piece is still turning, then locks the totem so it runs
 			// only once.
 			if (totemResuelto & (!itemsScript[0].EstaGirando() & !itemsScript[1].EstaGirando() & !itemsScript[2].EstaGirando())){
-				totenBloqueado = true;
+				totemBloqueado = true;
 				PlayParticulas();
 				
 				EjecutarAccionTotem();
@@ -172,7 +172,7 @@ public class scTotem : MonoBehaviour {
 	}
 	
 	public void Girar(string item){
-		if (! totenBloqueado){
+		if (! totemBloqueado){
 			if (item.Equals(string.Empty)){
 				Debug.LogError("Flag(cara) no definido en el boton para el totem. El boton debe tener el formato Coordenadas;Cara;Color");
 			}else{

@@ -65,7 +65,6 @@ public class scAnillo : MonoBehaviour
 		this.anilloTeleport5 = this.transform.FindChild ("AnilloTeleport5");
 		this.anilloTeleport6 = this.transform.FindChild ("AnilloTeleport6");
 		this.anilloTeleportBlanco = this.transform.FindChild ("AnilloTeleportBlanco");
-		this.anilloTeleport6 = this.transform.FindChild ("AnilloTeleport6");
 		// Key models hang under Modelo, so they spin with the ring; the lookups assume the Base*
 		// and Llave* hierarchy exists.
 		Transform llaves = this.anillo.FindChild ("Modelo2");

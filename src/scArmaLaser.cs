@@ -128,10 +128,8 @@ public class scArmaLaser : MonoBehaviour
 				juego.getCuboController().DestruirCubo();
 				timeCuboDestruido = Time.time;
 				this.lineRenderer.SetVertexCount(2);
-				Vector3 pos1 = this.laserBeam.position;
-				this.lineRenderer.SetPosition(0, pos1);
-				Vector3 pos2 = hit.point;
-				this.lineRenderer.SetPosition(1, pos2);
+				this.lineRenderer.SetPosition(0, this.laserBeam.position);
+				this.lineRenderer.SetPosition(1, hit.point);
 			}
 
 			// The beam is drawn for about 0.1 s after the last hit, then hidden.

@@ -82,7 +82,7 @@ public class scConfigManager : MonoBehaviour {
             }
 
 		}catch(System.Exception e){
-			Debug.LogError(("Error cargando archivo de configuracion: " + e));
+			Debug.LogError("Error cargando archivo de configuracion: " + e);
 		}
 	}
 
@@ -109,7 +109,7 @@ public class scConfigManager : MonoBehaviour {
             File.WriteAllText(filePath, content);
 
 		}catch(System.Exception e){
-			Debug.LogError(("Error guardando archivo de configuracion: " + e));
+			Debug.LogError("Error guardando archivo de configuracion: " + e);
 		}
 	}
 }

@@ -373,7 +373,7 @@ using UnityEngine.UI;
 				this.Cubo.GetComponent<scCubo>().TeleportOut();
 
 				// avisar juego de goal
-				this.juego.GetComponent<scJuego>().setGoal(tile);
+				this.juego.setGoal(tile);
 				this.activo = false;
 			}
 		}
@@ -385,7 +385,7 @@ using UnityEngine.UI;
 				this.activo = false;
 
 				// reiniciar nivel
-				this.juego.GetComponent<scJuego>().ResetNivel(3);
+				this.juego.ResetNivel(3);
 
                 // destruir cubo
 				this.Cubo.GetComponent<scCubo>().Destruir();

@@ -1,10 +1,7 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class scEncriptar : MonoBehaviour
 {
-	private static Dictionary<string, int> hm;
-	
 	private static string keyWord = "spirulina";
 	
 	private static string currentVersion = "v01";

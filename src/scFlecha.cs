@@ -71,8 +71,7 @@ public class scFlecha : MonoBehaviour
 	/// </summary>
 	private void setRotacion(scCuboController.Direccion aDireccion)
 	{
-		Quaternion qInit = Quaternion.identity;
-		panel.rotation = qInit;
+		panel.rotation = Quaternion.identity;
 		
 		switch (aDireccion)
 		{

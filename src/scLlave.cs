@@ -1,12 +1,6 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class scLlave : MonoBehaviour {
-
-	/// <summary>
-	/// Declared but unused.
-	/// </summary>
-	private static Dictionary<string,int> hs;
 
 	public enum TipoLlave {LLAVE_AZUL,LLAVE_ROJA,LLAVE_AMARILLA,LLAVE_VERDE,LLAVE_NARANJA,LLAVE_VIOLETA}
 	public TipoLlave tipo;

@@ -21,7 +21,7 @@ public class scMapaDef : MonoBehaviour {
 
         // Levels are numbered with the branch followed by a two-digit level number, for example
         // branch 2, level 5 gives "Niveles/Nivel205".
-        string path = "" + "Niveles/Nivel" + RamaNivelToString(aRama, aNivel);
+        string path = "Niveles/Nivel" + RamaNivelToString(aRama, aNivel);
         mapa = new List<List<string>>();
         definiciones = new List<string>();
         TextAsset bindata = Resources.Load(path) as TextAsset;
@@ -158,7 +158,7 @@ public class scMapaDef : MonoBehaviour {
         {
             return tile;
         }
-        string linea = filasPiso[aZ].ToString();
+        string linea = filasPiso[aZ];
 
         char[] tokenTile = new char[] { '|' };
         char[] tokenDef = new char[] { ':' };
@@ -168,7 +168,7 @@ public class scMapaDef : MonoBehaviour {
             return tile;
         }
 
-        return columnas[aX].ToString().Trim().Split(tokenDef);
+        return columnas[aX].Trim().Split(tokenDef);
 
     }
 

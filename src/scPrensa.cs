@@ -23,7 +23,7 @@ public class scPrensa : MonoBehaviour {
 	private AudioSource audioSource;
 	public AudioClip sonido;
 	
-	private scPrensa.EtapaPrensa etapa;
+	private EtapaPrensa etapa;
 	
 	
 	void Awake () 
@@ -86,42 +86,42 @@ public class scPrensa : MonoBehaviour {
 	
 	void FixedUpdate()
 	{
-		float velocidad = 10.0f;;
+		float velocidad = 10.0f;
 		
 		if(activo)
 		{
 			switch(etapa)
 			{
-			case scPrensa.EtapaPrensa.DESCANSO:
+			case EtapaPrensa.DESCANSO:
 				if(ultimoGolpe + intervalo < Time.time)
 				{
 					// Advancing by interval rather than resetting to Time.time keeps the rhythm
 					// from drifting; a rest that overruns still catches up.
 					ultimoGolpe = ultimoGolpe + intervalo;
 					collPrensa.enabled = true;
-					etapa = scPrensa.EtapaPrensa.BAJANDO;
+					etapa = EtapaPrensa.BAJANDO;
 				}
 
 				break;
-			case scPrensa.EtapaPrensa.BAJANDO:
+			case EtapaPrensa.BAJANDO:
 				prensaGolpe.position = prensaGolpe.position + new Vector3(0.0f, -1.0f*velocidad*Time.deltaTime, 0.0f);
 				if(prensaGolpe.position.y <= posicionBaja.position.y)
 				{
 					prensaGolpe.position = posicionBaja.position;
-					etapa = scPrensa.EtapaPrensa.SUBIENDO;	
+					etapa = EtapaPrensa.SUBIENDO;	
 					PlayParticulas();
 					PlaySonido();
 					
 				}
 
 				break;
-			case scPrensa.EtapaPrensa.SUBIENDO:
+			case EtapaPrensa.SUBIENDO:
 				prensaGolpe.position = prensaGolpe.position + new Vector3(0.0f, 1.0f*velocidad*Time.deltaTime, 0.0f);
 				if(prensaGolpe.position.y >= posicionAlta.position.y)
 				{
 					prensaGolpe.position = posicionAlta.position;
 					collPrensa.enabled = false;
-					etapa = scPrensa.EtapaPrensa.DESCANSO;
+					etapa = EtapaPrensa.DESCANSO;
 				}
 
 				break;

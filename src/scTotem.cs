@@ -35,10 +35,6 @@ public class scTotem : MonoBehaviour {
 	public Material matSimbolo5;
 	public Material matSimbolo6;
 	
-	//Variables estaticas
-	static Dictionary<string, int> hy;
-	static Dictionary<string, int> hz;
-
 	// Use this for initialization
 	void Awake () {
 	

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9, 10, 12 and 14: in-level controls, options, achievements and the side bar.</summary>
+/// <summary>In-level controls, options, achievements and the side bar.</summary>
 public class PruebasControles {
 
 	private static string Material(string boton){

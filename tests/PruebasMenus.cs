@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 3: the title screen, the levels menu and loading a level from it.</summary>
+/// <summary>The title screen, the levels menu and loading a level from it.</summary>
 public class PruebasMenus {
 
 	[Fact]

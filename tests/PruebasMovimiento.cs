@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 and 5: moving the cube, reaching a goal; and the movement rules they rest on.</summary>
+/// <summary>Moving the cube, reaching a goal; and the movement rules they rest on.</summary>
 public class PruebasMovimiento {
 
 	private static string Sonido(Sesion s){

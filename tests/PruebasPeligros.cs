@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6: the hazards destroy the cube and the level restarts; and the hazards' own rules.</summary>
+/// <summary>The hazards destroy the cube and the level restarts; and the hazards' own rules.</summary>
 public class PruebasPeligros {
 
 	private static void Reinicia(Sesion s, string camino, System.Action alMorir = null){

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8, 11 and 13: keys, the progress file and the ending; and the file's parsing rules.</summary>
+/// <summary>Keys, the progress file and the ending; and the file's parsing rules.</summary>
 public class PruebasProgreso {
 
 	[Fact]

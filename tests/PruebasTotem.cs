@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 7: pressure tiles, doors and the totem; and the totem's own rules.</summary>
+/// <summary>Pressure tiles, doors and the totem; and the totem's own rules.</summary>
 public class PruebasTotem {
 
 	[Fact]
